@@ -478,18 +478,19 @@ public class Admin : MonoBehaviour
 		this.board.SetMovesText();
 		this.board.SetScoreText();
 		this.LoadCardFrontSet(Globals.options.cardFrontSet);
+		string background = Globals.options.background;
 		BackgroundItem backgroundItem = this.optionsBehaviour.FindBackgroundItem(Globals.options.background);
 		if (backgroundItem != null)
 		{
 			backgroundItem.Init();
 			// An uncached downloadable background gets the default applied first. The stored
-			// background is then selected in either case.
+			// background, kept above, is then selected in either case.
 			if (backgroundItem.IsDownloadable && !backgroundItem.IsFileCached())
 			{
 				this.LoadBackground("ScBackground-01");
 			}
 		}
-		this.LoadBackground(Globals.options.background);
+		this.LoadBackground(background);
 	}
 
 	public void ButtonMenu()

@@ -70,6 +70,13 @@ public class NorvitiaAdSystem : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
+	void Start ()
+	{
+		// Runs once, when the app starts: this object lives for the whole app.
+		Setup();
+		ShowStartupInterstitial();
+	}
+
 	public void Setup()
 	{
 		// skip in editor

@@ -1,0 +1,6 @@
+public class GoalManager
+{
+	public int NumDeal1GamesPlayed;
+
+	public int NumDeal3GamesPlayed;
+}
