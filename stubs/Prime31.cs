@@ -42,10 +42,16 @@ namespace Prime31
 	{
 		public static bool isBannerHidden;
 
+		// Set only by a test's own call: the next request throws it, as a broken native bridge would.
+		public static Exception failure;
+
 		public static bool isInitialized { get { return true; } }
 
 		public static void requestInterstitial(string adUnitId)
 		{
+			if (failure != null) {
+				throw failure;
+			}
 			Engine.Later(() => {
 				AdMob.interstitialLoaded = AdMob.fill;
 				if (AdMob.fill) {

@@ -50,12 +50,12 @@ namespace UnityEngine
 
 		public static void Destroy(Object o)
 		{
-			o.destroyed = true;
 			GameObject go = o as GameObject;
 			if (go != null) {
 				Engine.objects.Remove(go);
 				go.components.ForEach(c => c.destroyed = true);
 			}
+			o.destroyed = true;
 		}
 
 		public static void DontDestroyOnLoad(Object o)
