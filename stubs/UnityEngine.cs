@@ -602,7 +602,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Downloads file://, http:// and https:// addresses in the background.
+	/// Downloads http:// and https:// addresses in the background; a file:// address is read at once.
 	/// </summary>
 	public class WWW
 	{
@@ -611,7 +611,13 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			download = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath)) : client.GetByteArrayAsync(url);
+			if (url.StartsWith("file://")) {
+				download = new Task<byte[]>(() => File.ReadAllBytes(new Uri(url).LocalPath));
+				download.RunSynchronously();
+			}
+			else {
+				download = client.GetByteArrayAsync(url);
+			}
 		}
 
 		public bool isDone { get { return download.IsCompleted; } }

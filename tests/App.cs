@@ -18,7 +18,7 @@ public static class App
 
 	public static string NewFolder()
 	{
-		return Directory.CreateTempSubdirectory("solitaire").FullName;
+		return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "solitaire-" + Guid.NewGuid().ToString("n"))).FullName;
 	}
 
 	public static Admin Start(string dataPath, string promoFeedUrl = "", string bannerFeedUrl = "", Action<Options> setOptions = null)
