@@ -702,6 +702,7 @@ public class NorvitiaAdSystem : MonoBehaviour
 			}
 		}
 
+		isLoadingInterstitial = false;
 		timeRequestedInterstitial  = 0;
 	}
 

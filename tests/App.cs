@@ -31,6 +31,7 @@ public static class App
 		Globals.listKxGuiAnchor.Clear();
 		NorvitiaPlatform.platformType = NorvitiaPlatform.PlatformType.GooglePlay;
 		OnlineOptions.interstitialsetup = "admob,ironsource";
+		OnlineOptions.showad1 = OnlineOptions.showad2 = 1;
 		Prime31.AdMob.fill = false;
 		Prime31.AdMobAndroid.failure = null;
 		Supersonic.Agent = new Supersonic();
