@@ -41,9 +41,12 @@ public class Card : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A card already at its place does not fly.
+	/// </summary>
 	public void MoveTo(Vector3 position, bool animate, float delay)
 	{
-		if (!animate) {
+		if (!animate || transform.localPosition.Equals(position)) {
 			transform.localPosition = position;
 			return;
 		}
