@@ -21,7 +21,7 @@ public class NorvitiaAdBanner : MonoBehaviour
 	{
 		string[] fields = text.Split(new string[] { "\n" }, StringSplitOptions.None);
 		// A promo already clicked in the popup or the banner is skipped.
-		if (fields.GetUpperBound(0) >= 2 && !PlayerPrefs.GetString(NorvitiaAdInterstitial.KEY_ALREADYCLICKED).Contains(fields[0].ToLower())) {
+		if (fields.GetUpperBound(0) >= 2 && !(PlayerPrefs.GetString(NorvitiaAdInterstitial.KEY_ALREADYCLICKED) + "|").Contains("|" + fields[0].ToLower() + "|")) {
 			PromoId = fields[0].ToLower();
 			openUrl = fields[1];
 			StartCoroutine(DownloadImage(fields[2]));

@@ -123,8 +123,8 @@ public class NorvitiaAdInterstitial : MonoBehaviour
 	private void SetAsClicked()
 	{
 		string alreadyClickedStr = PlayerPrefs.GetString(KEY_ALREADYCLICKED);
-		// Ids are appended with a "|" separator and never removed. ProcessTextFile checks this
-		// list with Contains.
+		// Ids are appended with a "|" separator and never removed. ProcessTextFile looks for the
+		// whole id between separators in this list.
 		alreadyClickedStr += "|" + promoId;
 		PlayerPrefs.SetString(KEY_ALREADYCLICKED, alreadyClickedStr);
 
@@ -151,7 +151,7 @@ public class NorvitiaAdInterstitial : MonoBehaviour
 		if (fields.GetUpperBound(0) >= 3) {
 			string alreadyClickedStr = PlayerPrefs.GetString(KEY_ALREADYCLICKED);
 			promoId = fields[0].ToLower();
-			if (!alreadyClickedStr.Contains(promoId)) {
+			if (!(alreadyClickedStr + "|").Contains("|" + promoId + "|")) {
 				// first check if current is clicked, note that promoId is never empty
 
 				openUrl = fields[1];
@@ -164,9 +164,9 @@ public class NorvitiaAdInterstitial : MonoBehaviour
 					// exists, so an unpaired last line is ignored. A later matching pair overrides
 					// an earlier one.
 					for (int i = 4; i < fields.GetUpperBound(0) + 1; i=i+2) {
-						if (i < fields.GetUpperBound(0) && fields[i].ToLower().Contains(Globals.options.language.ToLower())) {
-							// The whole URL is lowercased along with removing the "lang=" prefix.
-							imageUrl = fields[i].ToLower().Replace(Globals.options.language.ToLower() + "=", string.Empty );
+						if (i < fields.GetUpperBound(0) && fields[i].ToLower().StartsWith(Globals.options.language.ToLower() + "=")) {
+							// The "lang=" prefix is removed; the URL keeps its case.
+							imageUrl = fields[i].Substring(Globals.options.language.Length + 1);
 							// The feed is split on real newlines, so line breaks inside a message
 							// arrive as the two characters "\n".
 							messageText = fields[i+1].Replace("\\n", "\n");
@@ -214,7 +214,8 @@ public class NorvitiaAdInterstitial : MonoBehaviour
 	private IEnumerator WaitForDownloadImage()
 	{
 		bool finished = false;
-		while (!finished) {
+		// A later ProcessTextFile's wait may take the download first, which ends this one.
+		while (!finished && downloadingFile != null) {
 			if (downloadingFile != null) {
 				yield return new WaitForSeconds(1);
 				if (downloadingFile != null && downloadingFile.isDone) {
@@ -244,8 +245,8 @@ public class NorvitiaAdInterstitial : MonoBehaviour
 
 	private string GetCachedPath(string URL)
 	{
-		// The cache key is only the file name taken from the URL, so URLs with the same file name
-		// share one cached file.
-		return Application.persistentDataPath + "/" + Globals.ExtractWwwFilename(URL);
+		// The cache key is the whole URL, so promos whose images share a file name keep their own
+		// cached file.
+		return Application.persistentDataPath + "/" + URL.Replace(':', '_').Replace('/', '_');
 	}
 }

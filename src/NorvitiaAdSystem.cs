@@ -99,7 +99,12 @@ public class NorvitiaAdSystem : MonoBehaviour
 				appKey = IRONSOURCE_APP_KEY_IOS;
 			}
 
-			// If start or init throws, the listeners below are never subscribed.
+			// interstitial and rewarded video
+			Prime31.AdMob.receivedAdEvent += eventAdmobReceivedBannerAd;
+			Prime31.AdMob.interstitialReceivedAdEvent += eventAdmobReceivedInterstitialAd;
+			Prime31.AdMob.interstitialFailedToReceiveAdEvent += eventAdmobFailedToReceiveInterstitialAd;
+
+			// If start or init throws, the ironsource listeners below are never subscribed.
 			// ironsourceInterstitialInit then stays false and every ironsource request falls
 			// through to the next system.
 			Supersonic.Agent.start();
@@ -115,11 +120,6 @@ public class NorvitiaAdSystem : MonoBehaviour
 			SupersonicEvents.onInterstitialClickEvent += eventIronsourceInterstitialAdClickedEvent;
 			SupersonicEvents.onInterstitialOpenEvent += eventIronsourceInterstitialAdOpenedEvent;
 			SupersonicEvents.onInterstitialCloseEvent += eventIronsourceInterstitialAdClosedEvent;
-
-			// interstitial and rewarded video
-			Prime31.AdMob.receivedAdEvent += eventAdmobReceivedBannerAd;
-			Prime31.AdMob.interstitialReceivedAdEvent += eventAdmobReceivedInterstitialAd;
-			Prime31.AdMob.interstitialFailedToReceiveAdEvent += eventAdmobFailedToReceiveInterstitialAd;
 		}
 		catch (Exception) { }
 	}
@@ -216,8 +216,8 @@ public class NorvitiaAdSystem : MonoBehaviour
 			AfterInterstitial();
 		}
 		else {
-			// lastAdSystem keeps "random" rather than the resolved system, so
-			// FailedLoadInterstitial retries a random pick instead of moving down the list.
+			// lastAdSystem keeps "random" rather than the resolved system, so a picked system that
+			// fails or is not initialised moves on from random's place in the list.
 			lastAdSystem = nextAdSystem;
 			if (nextAdSystem == AD_SYSTEM_RANDOM) {
 				nextAdSystem = GetRandomAdSystem();
@@ -273,7 +273,7 @@ public class NorvitiaAdSystem : MonoBehaviour
 				// set to queue interstitial until the system has been initialized
 				// the interstitial will be shown in the eventIronsourceInterstitialInitSuccessEvent callback method
 				// if init fails, then the eventIronsourceInterstitialInitFailEvent callback method
-				// treats it as a failed load
+				// requests it from the next system
 				queuedStartupInterstitial = true;
 
 				// set up AfterInterstitial functionality
@@ -346,9 +346,10 @@ public class NorvitiaAdSystem : MonoBehaviour
 
 	public void ShowInterstitialIronsource(bool forceShow = false)
 	{
-		// Not initialised, so move on to the entry after ironsource.
+		// Not initialised, so move on to the entry after ironsource, or after random when picked
+		// from it.
 		if (!ironsourceInterstitialInit) {
-			CallNextAdSystem(AD_SYSTEM_IRONSOURCE);
+			CallNextAdSystem(lastAdSystem == AD_SYSTEM_RANDOM ? AD_SYSTEM_RANDOM : AD_SYSTEM_IRONSOURCE);
 			return;
 		}
 
@@ -375,7 +376,7 @@ public class NorvitiaAdSystem : MonoBehaviour
 	public void ShowInterstitialAdmob(bool forceShow = false)
 	{
 		if (!Prime31.AdMobAndroid.isInitialized) {
-			CallNextAdSystem(AD_SYSTEM_ADMOB);
+			CallNextAdSystem(lastAdSystem == AD_SYSTEM_RANDOM ? AD_SYSTEM_RANDOM : AD_SYSTEM_ADMOB);
 			return;
 		}
 
@@ -550,7 +551,8 @@ public class NorvitiaAdSystem : MonoBehaviour
 			}
 		}
 
-		isShowingBannerAd = true;
+		// Not showing while AdMob is not initialised, so a later call can still show it.
+		isShowingBannerAd = Prime31.AdMobAndroid.isInitialized;
 
 		// if set to false from code, then animate it in later
 		canShowBannerAd = setCanShowBannerAd;
@@ -603,9 +605,9 @@ public class NorvitiaAdSystem : MonoBehaviour
 		ironsourceInterstitialInit = false;
 		
 		if (queuedStartupInterstitial) {
-			// NOTE since queuedStartupInterstitial may be true, simulate failing to load the interstitial
+			// NOTE ironsource is not initialised, so the queued interstitial falls through to the next system
 		 	queuedStartupInterstitial = false;
-			FailedLoadInterstitial(AD_SYSTEM_IRONSOURCE);
+			ShowInterstitial();
 		}
 	}
 	

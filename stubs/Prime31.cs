@@ -45,7 +45,8 @@ namespace Prime31
 		// Set only by a test's own call: the next request throws it, as a broken native bridge would.
 		public static Exception failure;
 
-		public static bool isInitialized { get { return true; } }
+		// Cleared only by a test's own call: the SDK has not finished starting.
+		public static bool isInitialized = true;
 
 		public static void requestInterstitial(string adUnitId)
 		{

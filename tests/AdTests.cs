@@ -77,6 +77,23 @@ public class AdTests
 	}
 
 	[Fact]
+	public void NetworksThatDoNotStartArePassedOver()
+	{
+		// The ironSource plug-in is missing, so its start throws and it never initialises.
+		App.Start(App.NewFolder(), setOptions: o => { o.hasAskedRate = true; Supersonic.Agent = null; });
+		AdMob.fill = true;
+		AskForInterstitial();
+		Assert.Contains("eventAdmobReceivedInterstitialAd", App.log.ToString());
+
+		// Neither network is initialised: the random pick moves on from its place and ends the chain.
+		AdMobAndroid.isInitialized = false;
+		OnlineOptions.interstitialsetup = "admob,ironsource,random";
+		int events = Count("event");
+		AskForInterstitial();
+		Assert.Equal(events, Count("event"));
+	}
+
+	[Fact]
 	public void TheBannerShowsByItsRules()
 	{
 		App.Start(App.NewFolder());

@@ -21,7 +21,7 @@ public static class App
 		return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "solitaire-" + Guid.NewGuid().ToString("n"))).FullName;
 	}
 
-	public static Admin Start(string dataPath, string promoFeedUrl = "", string bannerFeedUrl = "", Action<Options> setOptions = null)
+	public static Admin Start(string dataPath, string promoFeedUrl = "", string bannerFeedUrl = "", Action<Options> setOptions = null, float seconds = 2f)
 	{
 		Globals.saveManager = null;
 		Globals.options = new Options();
@@ -34,6 +34,7 @@ public static class App
 		OnlineOptions.showad1 = OnlineOptions.showad2 = 1;
 		Prime31.AdMob.fill = false;
 		Prime31.AdMobAndroid.failure = null;
+		Prime31.AdMobAndroid.isInitialized = true;
 		Supersonic.Agent = new Supersonic();
 		foreach (FieldInfo field in typeof(Admin).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static)).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))) {
 			field.SetValue(null, null);
@@ -46,7 +47,7 @@ public static class App
 		log = new StringWriter();
 		Console.SetOut(log);
 		Admin admin = Scene.Build(dataPath, promoFeedUrl, bannerFeedUrl);
-		Scene.Run(2f);
+		Scene.Run(seconds);
 		return admin;
 	}
 

@@ -21,7 +21,7 @@ public class FeedTests
 	public void ACachedPromoShowsAtStartUpOnceARun()
 	{
 		string data = App.NewFolder();
-		Image(data, "promo.png");
+		Image(data, "http___cdn.invalid_promo.png");
 		string feed = Feed(App.NewFolder(), "Promo1", "https://example.invalid/app", "http://cdn.invalid/promo.png", "NONE");
 		Admin admin = App.Start(data, feed);
 		NorvitiaAdInterstitial popup = admin.norvitiaAdInterstitial;
@@ -46,11 +46,19 @@ public class FeedTests
 	public void AnImageNotCachedIsDownloadedForTheLanguage()
 	{
 		string data = App.NewFolder(), web = App.NewFolder();
-		string feed = Feed(web, "Promo2", "https://example.invalid/app", "file://" + web + "/missing.png", "Hello", "de=" + Image(web, "bild.png"), "Hallo\\nWelt");
+		// The French line's address holds "de" as letters.
+		string feed = Feed(web, "Promo2", "https://example.invalid/app", "file://" + web + "/missing.png", "Hello", "de=" + Image(web, "bild.png"), "Hallo\\nWelt", "fr=" + Image(web, "code.png"), "Bonjour");
 		Admin admin = App.Start(data, feed, setOptions: o => o.language = "de");
 		Assert.True(admin.norvitiaAdInterstitial.IsActive);
 		Assert.Equal("Hallo\nWelt", admin.norvitiaAdInterstitial.LabelMessage.text);
-		Assert.True(File.Exists(Path.Combine(data, "bild.png")));
+		Assert.True(File.Exists(Path.Combine(data, ("file://" + web + "/bild.png").Replace(':', '_').Replace('/', '_'))));
+
+		// A resume while the image loads fetches the feed again; the popup still shows.
+		admin = App.Start(App.NewFolder(), feed, setOptions: o => o.language = "de", seconds: 0.5f);
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Scene.Run(2f);
+		Assert.True(admin.norvitiaAdInterstitial.IsActive);
 
 		// English: the image at the feed's own address is missing, so nothing shows.
 		admin = App.Start(App.NewFolder(), feed);
