@@ -93,9 +93,4 @@ public static class Globals
 	{
 		return url.StartsWith("http://") ? "https://" + url.Substring(7) : url;
 	}
-
-	public static string ExtractWwwFilename(string url)
-	{
-		return url.Substring(url.LastIndexOf('/') + 1);
-	}
 }
