@@ -165,31 +165,30 @@ public class Admin : MonoBehaviour
 		Globals.cameraGame = cameraGame;
 		if (this.eventSystem != null)
 		{
-			int num = Math.Min(Screen.width, Screen.height);
-			int pixelDragThreshold = 15;
-			if (num > 640)
+			int shortSide = Math.Min(Screen.width, Screen.height);
+			int pixelDragThreshold = DRAG_THRESHOLD_MIN;
+			if (shortSide > 640)
 			{
 				// Threshold grows linearly from 15 px at a 640 px short side to 50 px at 1440.
 				// Example: a 1040 px short side gives 15 + (400 / 800 * 35) = 15 + 17 = 32. The
-				// literals 15 and 50 match DRAG_THRESHOLD_MIN and DRAG_THRESHOLD_MAX and must
-				// change with them.
-				pixelDragThreshold = 15 + (int)((float)(num - 640) / 800f * 35f);
+				// 35 is DRAG_THRESHOLD_MAX less DRAG_THRESHOLD_MIN and must change with them.
+				pixelDragThreshold = DRAG_THRESHOLD_MIN + (int)((shortSide - 640) / 800f * 35f);
 			}
-			if (num <= 640)
+			if (shortSide <= 640)
 			{
-				pixelDragThreshold = 15;
+				pixelDragThreshold = DRAG_THRESHOLD_MIN;
 			}
-			if (num >= 1440)
+			if (shortSide >= 1440)
 			{
-				pixelDragThreshold = 50;
+				pixelDragThreshold = DRAG_THRESHOLD_MAX;
 			}
-			if (pixelDragThreshold < 15)
+			if (pixelDragThreshold < DRAG_THRESHOLD_MIN)
 			{
-				pixelDragThreshold = 15;
+				pixelDragThreshold = DRAG_THRESHOLD_MIN;
 			}
-			if (pixelDragThreshold > 50)
+			if (pixelDragThreshold > DRAG_THRESHOLD_MAX)
 			{
-				pixelDragThreshold = 50;
+				pixelDragThreshold = DRAG_THRESHOLD_MAX;
 			}
 			this.eventSystem.pixelDragThreshold = pixelDragThreshold;
 		}
