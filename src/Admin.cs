@@ -160,7 +160,7 @@ public class Admin : MonoBehaviour
 		// Set first, since the calls below may read Globals.admin.
 		Globals.admin = this;
 		SimpleRNG.SetSeedFromSystemTime();
-		DOTween.Init(new bool?(true), new bool?(true), new LogBehaviour?(LogBehaviour.ErrorsOnly));
+		DOTween.Init(true, true, LogBehaviour.ErrorsOnly);
 		tk2dUIManager.KxCheckForModification();
 		Globals.cameraGame = cameraGame;
 		if (this.eventSystem != null)
