@@ -453,14 +453,14 @@ public class Admin : MonoBehaviour
 		{
 			// Hidden panels sit 10 units past the screen edge. The bar panel is BAR_MENU_WIDTH
 			// (180) wide, so it hides at -190.
-			Admin.POSITION_BAR_PANEL_HIDE = new Vector3(-180f - 10f, 0f, 0f);
+			Admin.POSITION_BAR_PANEL_HIDE = new Vector3(-Admin.BAR_MENU_WIDTH - 10f, 0f, 0f);
 			Admin.POSITION_MAIN_PANEL_HIDE = new Vector3(0f, this.tk2dCameraGame.ScreenExtents.height + 10f, 0f);
 			Admin.POSITION_BOTTOM_SMALL_PANEL_HIDE = new Vector3(0f, -(this.tk2dCameraGame.ScreenExtents.height / 2f + 10f), 0f);
 			Admin.POSITION_TOP_SMALL_PANEL_HIDE = new Vector3(0f, -(this.tk2dCameraGame.ScreenExtents.height / 2f + 10f), 0f);
 		}
 		else
 		{
-			Admin.POSITION_BAR_PANEL_HIDE = new Vector3(0f, -180f - 10f, 0f);
+			Admin.POSITION_BAR_PANEL_HIDE = new Vector3(0f, -Admin.BAR_MENU_HEIGHT - 10f, 0f);
 			Admin.POSITION_MAIN_PANEL_HIDE = new Vector3(0f, this.tk2dCameraGame.ScreenExtents.height + 10f, 0f);
 			Admin.POSITION_BOTTOM_SMALL_PANEL_HIDE = new Vector3(0f, -(this.tk2dCameraGame.ScreenExtents.height / 2f + 10f), 0f);
 			Admin.POSITION_TOP_SMALL_PANEL_HIDE = new Vector3(0f, -(this.tk2dCameraGame.ScreenExtents.height / 2f + 10f), 0f);
