@@ -388,11 +388,11 @@ public class Admin : MonoBehaviour
 		// that override does no auto-scaling.
 		if (this.tk2dCameraGame.resolutionOverride[0].autoScaleMode == tk2dCameraResolutionOverride.AutoScaleMode.None)
 		{
-			float num = (!Globals.CheckIsLandscape(this.currentOrientation)) ? this.tk2dCameraGame.ScreenExtents.width : this.tk2dCameraGame.ScreenExtents.height;
+			float screenSide = (!Globals.CheckIsLandscape(this.currentOrientation)) ? this.tk2dCameraGame.ScreenExtents.width : this.tk2dCameraGame.ScreenExtents.height;
 			// The screen's width in portrait, or its height in landscape, is divided by the sprite
 			// height to get a uniform scale. Example: 768 / 1024 gives 0.75.
-			float num2 = num / this.spriteBackground.CurrentSprite.GetBounds().size.y;
-			this.spriteBackground.scale = new Vector3(num2, num2, num2);
+			float scale = screenSide / this.spriteBackground.CurrentSprite.GetBounds().size.y;
+			this.spriteBackground.scale = new Vector3(scale, scale, scale);
 		}
 	}
 
@@ -406,9 +406,9 @@ public class Admin : MonoBehaviour
 			// hours from now.
 			now = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 11, 0, 0, DateTime.Now.Kind);
 		}
-		TimeSpan timeSpan = now.AddDays(7.0).Subtract(DateTime.Now);
-		TimeSpan timeSpan2 = now.AddDays(10.0).Subtract(DateTime.Now);
-		TimeSpan timeSpan3 = now.AddDays(14.0).Subtract(DateTime.Now);
+		TimeSpan timeSpan7 = now.AddDays(7.0).Subtract(DateTime.Now);
+		TimeSpan timeSpan10 = now.AddDays(10.0).Subtract(DateTime.Now);
+		TimeSpan timeSpan14 = now.AddDays(14.0).Subtract(DateTime.Now);
 		if (Globals.options.androidWeeklyNotificationId != -1)
 		{
 			EtceteraAndroid.cancelNotification(Globals.options.androidWeeklyNotificationId);
@@ -427,21 +427,21 @@ public class Admin : MonoBehaviour
 		if (Globals.options.notifications)
 		{
 			string text = Globals.textManager.GetText("notification weekly", string.Empty).Replace("#", Globals.GAMENAME);
-			AndroidNotificationConfiguration androidNotificationConfiguration = new AndroidNotificationConfiguration((long)timeSpan.TotalSeconds, Globals.GAMENAME, text, text);
+			AndroidNotificationConfiguration androidNotificationConfiguration = new AndroidNotificationConfiguration((long)timeSpan7.TotalSeconds, Globals.GAMENAME, text, text);
 			androidNotificationConfiguration.extraData = "notification weekly";
 			androidNotificationConfiguration.sound = false;
 			androidNotificationConfiguration.vibrate = false;
 			androidNotificationConfiguration.smallIcon = "notification_small_icon";
 			androidNotificationConfiguration.largeIcon = "notification_large_icon";
-			androidNotificationConfiguration.secondsFromNow = (long)timeSpan.TotalSeconds;
+			androidNotificationConfiguration.secondsFromNow = (long)timeSpan7.TotalSeconds;
 			androidNotificationConfiguration.requestCode = -1;
 			// The same configuration object is reused for all three reminders, and only the delay
 			// changes between calls.
 			Globals.options.androidWeeklyNotificationId = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
-			androidNotificationConfiguration.secondsFromNow = (long)timeSpan2.TotalSeconds;
+			androidNotificationConfiguration.secondsFromNow = (long)timeSpan10.TotalSeconds;
 			androidNotificationConfiguration.requestCode = -1;
 			Globals.options.androidWeeklyNotificationId10 = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
-			androidNotificationConfiguration.secondsFromNow = (long)timeSpan3.TotalSeconds;
+			androidNotificationConfiguration.secondsFromNow = (long)timeSpan14.TotalSeconds;
 			androidNotificationConfiguration.requestCode = -1;
 			Globals.options.androidWeeklyNotificationId14 = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
 		}
@@ -914,15 +914,15 @@ public class Admin : MonoBehaviour
 					List<HintItem> listShowingHints = new List<HintItem>();
 					if (this.board.hintSystem.listHints.Count > 0)
 					{
-						int num = Mathf.Min(4, this.board.hintSystem.listHints.Count);
-						int num2 = 0;
+						int maxShowingHints = Mathf.Min(4, this.board.hintSystem.listHints.Count);
+						int numShowingHints = 0;
 						for (int k = 0; k < this.board.hintSystem.listHints.Count; k++)
 						{
 							if (this.board.hintSystem.listHints[k] != null && this.board.hintSystem.listHints[k].showHint)
 							{
 								listShowingHints.Add(this.board.hintSystem.listHints[k]);
-								num2++;
-								if (num2 >= num)
+								numShowingHints++;
+								if (numShowingHints >= maxShowingHints)
 								{
 									break;
 								}
