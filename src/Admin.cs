@@ -580,7 +580,7 @@ public class Admin : MonoBehaviour
 	public void FadeOutBlack()
 	{
 		// The sprite is deactivated only once the 0.5 s fade has completed.
-		this.spriteBlackBackground.DOColor(new Color(0f, 0f, 0f, 0f), 0.5f).SetAutoKill(true).OnComplete(new TweenCallback(this.TweenFadeOutBlackCompleted));
+		this.spriteBlackBackground.DOColor(new Color(0f, 0f, 0f, 0f), 0.5f).SetAutoKill(true).OnComplete(this.TweenFadeOutBlackCompleted);
 	}
 
 	public void TweenFadeOutBlackCompleted()
@@ -604,7 +604,7 @@ public class Admin : MonoBehaviour
 		this.spriteOverlayBlackBackground.color = Color.black;
 		this.spriteOverlayBlackBackground.gameObject.SetActive(true);
 		// Holds full black for 0.75 s, then fades out over 1 s.
-		this.spriteOverlayBlackBackground.DOColor(new Color(0f, 0f, 0f, 0f), 1f).SetAutoKill(true).SetDelay(0.75f).OnComplete(new TweenCallback(this.TweenFadeOutOverlayBlackCompleted));
+		this.spriteOverlayBlackBackground.DOColor(new Color(0f, 0f, 0f, 0f), 1f).SetAutoKill(true).SetDelay(0.75f).OnComplete(this.TweenFadeOutOverlayBlackCompleted);
 	}
 
 	public void TweenFadeOutOverlayBlackCompleted()
