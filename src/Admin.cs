@@ -721,8 +721,8 @@ public class Admin : MonoBehaviour
 		float correctHeight = 0f;
 		for (;;)
 		{
-			correctWidth = ((!Globals.CheckIsLandscape(this.currentOrientation)) ? Mathf.Min((float)this.cameraGame.pixelWidth, (float)this.cameraGame.pixelHeight) : Mathf.Max((float)this.cameraGame.pixelWidth, (float)this.cameraGame.pixelHeight));
-			correctHeight = ((!Globals.CheckIsLandscape(this.currentOrientation)) ? Mathf.Max((float)this.cameraGame.pixelWidth, (float)this.cameraGame.pixelHeight) : Mathf.Min((float)this.cameraGame.pixelWidth, (float)this.cameraGame.pixelHeight));
+			correctWidth = ((!Globals.CheckIsLandscape(this.currentOrientation)) ? Mathf.Min(this.cameraGame.pixelWidth, this.cameraGame.pixelHeight) : Mathf.Max(this.cameraGame.pixelWidth, this.cameraGame.pixelHeight));
+			correctHeight = ((!Globals.CheckIsLandscape(this.currentOrientation)) ? Mathf.Max(this.cameraGame.pixelWidth, this.cameraGame.pixelHeight) : Mathf.Min(this.cameraGame.pixelWidth, this.cameraGame.pixelHeight));
 			yield return new WaitForEndOfFrame();
 			// Exits once either camera dimension matches the long or short side the orientation
 			// expects. The targets are recomputed from the camera each frame. Example: going from
