@@ -232,7 +232,7 @@ public class Admin : MonoBehaviour
 		// The note shows only when this is not the first launch and the stored marker differs from
 		// "d". The marker is written in both branches, so a fresh install never sees the note and
 		// each marker value shows at most once.
-		if (Globals.HasUpdateMessage() && !string.IsNullOrEmpty("d") && !Globals.options.firstLaunch && Globals.options.shownUpdateMessage != "d")
+		if (Globals.HasUpdateMessage() && !Globals.options.firstLaunch && Globals.options.shownUpdateMessage != "d")
 		{
 			Globals.options.shownUpdateMessage = "d";
 			this.showUpdateMessage = true;
