@@ -150,7 +150,7 @@ public class NorvitiaAdSystem : MonoBehaviour
 		s += AD_SYSTEM_IRONSOURCE;
 
 		// required to use a random ad system
-		s += ",random";
+		s += "," + AD_SYSTEM_RANDOM;
 
 		return s.Trim().ToLower();
 	}
