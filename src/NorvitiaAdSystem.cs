@@ -483,12 +483,12 @@ public class NorvitiaAdSystem : MonoBehaviour
 
 	private void FailedLoadInterstitial(string fromAdSystem)
 	{
-		float timeNow = Time.time - timeRequestedInterstitial;
+		float timeSinceRequest = Time.time - timeRequestedInterstitial;
 		isLoadingInterstitial = false;
 		// A failed preload does not fall back to other systems.
 		if (showInterstitialAfterLoad) {
 			// if more time has passed, then don't bother trying to show it anymore
-			if (timeNow < TIME_CHECK) {
+			if (timeSinceRequest < TIME_CHECK) {
 				// if last shown from random, then load from random (should be).. one or the other will load
 				if (lastAdSystem == AD_SYSTEM_RANDOM) {
 					CallNextAdSystem(AD_SYSTEM_RANDOM);
@@ -613,14 +613,14 @@ public class NorvitiaAdSystem : MonoBehaviour
 	
 	private void eventIronsourceInterstitialReadyEvent() 
 	{
-		float timeNow = Time.time - timeRequestedInterstitial;
+		float timeSinceRequest = Time.time - timeRequestedInterstitial;
 		Globals.Log("eventIronsourceInterstitialReadyEvent");
 
 		// Cached even when too late to show, so the next request can show it at once.
 		ironsourceCachedInterstitial = true;
 		if (showInterstitialAfterLoad) {
 			// show the interstitial if time to load has not been too long
-			if (timeNow < TIME_CHECK) {
+			if (timeSinceRequest < TIME_CHECK) {
 				ShowLoadedInterstitialIronsource();
 			}
 			else {
@@ -635,8 +635,8 @@ public class NorvitiaAdSystem : MonoBehaviour
 	
 	private void eventIronsourceInterstitialLoadFailedEvent(SupersonicError error)
 	{
-		float timeNow = Time.time - timeRequestedInterstitial;
-		Globals.Log("eventIronsourceInterstitialLoadFailedEvent: " + timeNow + ", " + error.ToString() );
+		float timeSinceRequest = Time.time - timeRequestedInterstitial;
+		Globals.Log("eventIronsourceInterstitialLoadFailedEvent: " + timeSinceRequest + ", " + error.ToString() );
 
 		ironsourceCachedInterstitial = false;
 		FailedLoadInterstitial(AD_SYSTEM_IRONSOURCE);
@@ -690,13 +690,13 @@ public class NorvitiaAdSystem : MonoBehaviour
 
 	private void eventAdmobReceivedInterstitialAd()
 	{
-		float timeNow = Time.time - timeRequestedInterstitial;
-		Globals.Log("eventAdmobReceivedInterstitialAd: " + timeNow);
+		float timeSinceRequest = Time.time - timeRequestedInterstitial;
+		Globals.Log("eventAdmobReceivedInterstitialAd: " + timeSinceRequest);
 
 		admobCachedInterstitial = true;
 		if (showInterstitialAfterLoad) {
 			// show the interstitial if time to load has not been too long
-			if (Prime31.AdMob.isInterstitialReady() && timeNow < TIME_CHECK) {
+			if (Prime31.AdMob.isInterstitialReady() && timeSinceRequest < TIME_CHECK) {
 				ShowLoadedInterstitialAdmob();
 			}
 			else {
@@ -710,8 +710,8 @@ public class NorvitiaAdSystem : MonoBehaviour
 
 	private void eventAdmobFailedToReceiveInterstitialAd(string error)
 	{
-		float timeNow = Time.time - timeRequestedInterstitial;
-		Globals.Log("eventAdmobFailedToReceiveInterstitialAd: " + timeNow + ", " + error );
+		float timeSinceRequest = Time.time - timeRequestedInterstitial;
+		Globals.Log("eventAdmobFailedToReceiveInterstitialAd: " + timeSinceRequest + ", " + error );
 
 		admobCachedInterstitial = false;
 		FailedLoadInterstitial(AD_SYSTEM_ADMOB);
